@@ -1,0 +1,115 @@
+using CommonServiceLocator;
+using Configurator.Events;
+using Configurator.Models;
+using Configurator.Services;
+using Configurator.Views;
+using Prism.Events;
+using Prism.Mvvm;
+using Prism.Regions;
+using System.Collections.ObjectModel;
+using System.Windows;
+
+namespace Configurator.ViewModels
+{
+    /// <summary>
+    /// View model of device selection user control
+    /// </summary>
+    public class SelectDeviceViewModel : BindableBase, INavigationAware
+    {
+        /// <summary>
+        /// Devices in service <see cref="DeviceService"/>
+        /// </summary>
+        protected ObservableCollection<Device> _devices;
+        
+        /// <summary>
+        /// <see cref="_devices"/>
+        /// </summary>
+        public ObservableCollection<Device> Devices
+        {
+            get
+            {
+                return _devices;
+            }
+            set
+            {
+                SetProperty(ref _devices, value);
+            }
+        }
+
+        /// <summary>
+        /// Constructor with parameter for initialization <see cref="_devices"/>
+        /// </summary>
+        /// <param name="deviceService"><see cref="DeviceService"/></param>
+        public SelectDeviceViewModel(DeviceService deviceService)
+        {
+            // This is the same collection instance as DeviceService.Devices, so items added to or
+            // removed from it there appear in the list.
+            Devices = deviceService.Devices;
+        }
+
+        #region InavigationAware's methods
+        /// <summary>
+        /// <see cref="INavigationAware.OnNavigatedTo(NavigationContext)"/>
+        /// </summary>
+        /// <param name="navigationContext"><see cref="NavigationContext"/></param>
+        public void OnNavigatedTo(NavigationContext navigationContext)
+        {
+            // The come-back button is shown only when the ContentRegion journal holds an earlier
+            // entry; on the first view there is nowhere to go back to.
+            if (navigationContext.NavigationService.Journal.CanGoBack)
+            {
+                // This event also makes LeftMenuViewModel re-read the selected configuration and
+                // device, so it is published on every arrival even when the visibility is
+                // unchanged.
+                ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<OnComeBackButtonVisibilityChangedEvent>().Publish(Visibility.Visible);
+            }
+            else
+            {
+                ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<OnComeBackButtonVisibilityChangedEvent>().Publish(Visibility.Collapsed);
+            }
+
+            ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<OnOutputButtonVisibilityChangedEvent>().Publish(Visibility.Collapsed);
+
+            ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<OnOutputVisibilityChangedEvent>().Publish(Visibility.Collapsed);
+
+            // On device selection the left menu is shown and the head menu, output panel, output
+            // button and save button are hidden. Prism's default subscription runs handlers
+            // synchronously on the publishing thread, so every panel is updated before this method
+            // returns.
+            ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<OnLeftMenuVisibilityChangedEvent>().Publish(Visibility.Visible);
+
+            ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<OnHeadMenuVisibilityChangedEvent>().Publish(Visibility.Collapsed);
+
+            ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<OnSaveButtonVisibilityChangedEvent>().Publish(Visibility.Collapsed);
+            //Hide or show left and head menu, output control and come back button in main window.
+            //<see cref="OnComeBackButtonVisibilityChangedEvent"/> handler in class <see cref="LeftMenuViewModel"/>'s method <see cref="OnComeBackButtonVisibilityChanged(Visibility)"/>
+            //<see cref="OnOutputButtonVisibilityChangedEvent"/> handler in class <see cref="StatusBarViewModel"/>'s method <see cref="OnOutputButtonVisibilityChanged(Visibility)"/>
+            //<see cref="OnHeadMenuVisibilityChangedEvent"/> handler in class <see cref="HeadMenuViewModel"/>'s method <see cref="OnHeadMenuVisibilityChanged(Visibility)"/>
+            //<see cref="OnLeftMenuVisibilityChangedEvent"/> handler in class <see cref="LeftMenuViewModel"/>'s method <see cref="OnLeftMenuVisibilityChanged(Visibility)"/>
+            //<see cref="OnOutputVisibilityChangedEvent"/> handler in class <see cref="OutputViewModel"/>'s method <see cref="OnOutputVisibilityChanged(Visibility)"/>
+            //<see cref="OnSaveButtonVisibilityChangedEvent"/> handler in class <see cref="BottomMenuViewModel"/>'s method <see cref="OnSaveButtonVisibilityChanged(Visibility)"/>
+        }
+
+        /// <summary>
+        /// <see cref="INavigationAware.IsNavigationTarget(NavigationContext)"/>
+        /// </summary>
+        /// <param name="navigationContext"><see cref="NavigationContext"/></param>
+        /// <returns></returns>
+        public bool IsNavigationTarget(NavigationContext navigationContext)
+        {
+            // Returning true makes Prism reuse this instance, so Devices is not rebuilt on each
+            // visit.
+            return true;
+        }
+
+        /// <summary>
+        /// <see cref="INavigationAware.OnNavigatedFrom(NavigationContext)"/>
+        /// </summary>
+        /// <param name="navigationContext"><see cref="NavigationContext"/></param>
+        public void OnNavigatedFrom(NavigationContext navigationContext)
+        {
+            
+        }
+        #endregion
+    }
+}
