@@ -65,7 +65,7 @@ namespace Configurator.Models
         public void WriteChar(SerialPort port, char symbol)
         {
             string request = "GT" + symbol;
-            CRC16.CRC_make(request);
+            request = CRC16.CRC_make(request);
             try
             {
                 port.Write(request);
@@ -380,7 +380,7 @@ namespace Configurator.Models
                     // Read sends this opening sequence eight times in all, four raw and four
                     // through WriteChar. Write sends it four times.
                     string str = "GT" + (Char)3;
-                    CRC16.CRC_make(str);
+                    str = CRC16.CRC_make(str);
                     this.SerialPort.Write(str);
                     CRC16.CRC_make(str);
                     this.SerialPort.Write(str);

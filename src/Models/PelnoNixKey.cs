@@ -81,7 +81,7 @@ namespace Configurator.Models
             // Element 1 must be a boxed long, because unboxing to any other type throws. The
             // address goes high byte first, so 0x0102 is sent as '\x01' then '\x02'.
             string request = "GT" + '\x01'+ (char)((long)AbstractAddress >> 8) + (char) ((long)AbstractAddress & 0x0FF);
-            CRC16.CRC_make(request);
+            request = CRC16.CRC_make(request);
             try
             {
                 port.Write(request);
@@ -309,7 +309,7 @@ namespace Configurator.Models
                Addresses.SingleOrDefault(x => (((string)x[0]).Equals(((PelnoNixConfiguration)ServiceLocator.Current.GetInstance<ConfigurationService>().SelectedConfiguration).Number)))[1];
             // Write command 0x02, with the address high byte first.
             string request = "GT" + '\x02' + (char)((long)address >> 8) + (char)((long)address & 0x0FF) + text;
-            CRC16.CRC_make(request);
+            request = CRC16.CRC_make(request);
             try
             {
                 port.Write(request);

@@ -95,7 +95,7 @@ namespace Configurator.Models
         {
             // Read command 0x01. For example, Address 0x0203 is sent as '\x02','\x03'.
             string request = "GT" + '\x01' + (char)((long)Address >> 8) + (char)((long)Address & 0x0FF);
-            CRC16.CRC_make(request);
+            request = CRC16.CRC_make(request);
             try
             {
                 port.Write(request);
@@ -169,7 +169,7 @@ namespace Configurator.Models
                 while (data.Length < 80)
                     data += "\x00";
                 var req ="GT" + '\x02' + (char) ((long) Address >> 8) + (char)((long) Address & 0x0FF) + data;
-                CRC16.CRC_make(req);
+                req = CRC16.CRC_make(req);
                 try
                 {
                     port.Write(req);
@@ -195,7 +195,7 @@ namespace Configurator.Models
             while (data.Length < 80)
                 data += "\x00";
             var request = "GT" + '\x02' + (char)((long)Address >> 8) + (char)((long)Address & 0x0FF) + data;
-            CRC16.CRC_make(request);
+            request = CRC16.CRC_make(request);
             try
             {
                 port.Write(request);

@@ -274,6 +274,27 @@ namespace Configurator.ViewModels
         }
 
         /// <summary>
+        /// Metod for hanlder commando <see cref="_openCommand"/>
+        /// </summary>
+        protected void Open()
+        {
+            Microsoft.Win32.OpenFileDialog openFileDialog =
+                new Microsoft.Win32.OpenFileDialog
+                {
+                    Filter = "PelnoNix Configuration Files (.pelnonix)|*.pelnonix"
+                };
+
+            // On cancel the selected configuration stays as it was.
+            if (openFileDialog.ShowDialog() == true)
+            {
+                // Path is set so that a later Save writes back to the opened file.
+                ServiceLocator.Current.GetInstance<ConfigurationService>().Load(openFileDialog.FileName).Path = openFileDialog.FileName;
+
+                ServiceLocator.Current.GetInstance<IRegionManager>().RequestNavigate("ContentRegion", "PelnoNixView");
+            }
+        }
+
+        /// <summary>
         /// Method of <see cref="ComeBackButtonCommand"/> handling
         /// </summary>
         protected void ComeBack()

@@ -1,0 +1,35 @@
+// Stand-in for Prism's DelegateCommand (Prism is not served here): only the members this project calls.
+using System;
+using System.Windows.Input;
+
+namespace Prism.Commands
+{
+    public class DelegateCommand<T> : ICommand
+    {
+        readonly Action<T> _execute;
+
+        public DelegateCommand(Action<T> execute)
+        {
+            _execute = execute;
+        }
+
+        public event EventHandler CanExecuteChanged { add { } remove { } }
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute((T)parameter);
+        }
+    }
+
+    public class DelegateCommand : DelegateCommand<object>
+    {
+        public DelegateCommand(Action execute) : base(parameter => execute())
+        {
+        }
+    }
+}
