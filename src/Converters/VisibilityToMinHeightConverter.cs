@@ -14,11 +14,11 @@ namespace Configurator.Converters
             // Visibility.
             if ((Visibility)value == Visibility.Visible)
             {
-                return 200;
+                return 200.0;
             }
             else
             {
-                return 0;
+                return 0.0;
             }
         }
         // Обратная конвертация

@@ -3,6 +3,7 @@ using Configurator.Events;
 using Configurator.Models;
 using Configurator.Services;
 using Configurator.Views;
+using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
 using Prism.Regions;
@@ -37,6 +38,26 @@ namespace Configurator.ViewModels
         }
 
         /// <summary>
+        /// Command of a device's button in the list
+        /// </summary>
+        protected DelegateCommand<Device> _selectDeviceCommand;
+
+        /// <summary>
+        /// <see cref="_selectDeviceCommand"/>
+        /// </summary>
+        public DelegateCommand<Device> SelectDeviceCommand
+        {
+            get
+            {
+                return _selectDeviceCommand;
+            }
+            set
+            {
+                SetProperty(ref _selectDeviceCommand, value);
+            }
+        }
+
+        /// <summary>
         /// Constructor with parameter for initialization <see cref="_devices"/>
         /// </summary>
         /// <param name="deviceService"><see cref="DeviceService"/></param>
@@ -45,6 +66,22 @@ namespace Configurator.ViewModels
             // This is the same collection instance as DeviceService.Devices, so items added to or
             // removed from it there appear in the list.
             Devices = deviceService.Devices;
+
+            SelectDeviceCommand = new DelegateCommand<Device>(SelectDevice);
+        }
+
+        /// <summary>
+        /// Method of <see cref="SelectDeviceCommand"/> handling: the picked device gets a new
+        /// configuration read from the shipped template, which has no Path until Save As.
+        /// </summary>
+        /// <param name="device">Picked device</param>
+        protected void SelectDevice(Device device)
+        {
+            ServiceLocator.Current.GetInstance<DeviceService>().SelectedDevice = device;
+
+            ServiceLocator.Current.GetInstance<ConfigurationService>().Load(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Template.pelnonix"));
+
+            ServiceLocator.Current.GetInstance<IRegionManager>().RequestNavigate("ContentRegion", "PelnoNixView");
         }
 
         #region InavigationAware's methods

@@ -63,6 +63,7 @@ namespace Configurator.ViewModels
             set
             {
                 SetProperty(ref _isOpened, value);
+                ServiceLocator.Current.GetInstance<IEventAggregator>().GetEvent<OnOutputVisibilityChangedEvent>().Publish(value ? Visibility.Visible : Visibility.Collapsed);
             }
         }
 
