@@ -148,6 +148,7 @@ namespace Configurator.Models
                         ServiceLocator.Current.GetInstance<ProgressBarViewModel>().Operation = string.Empty;
                         ServiceLocator.Current.GetInstance<ProgressBarViewModel>().Visibility = Visibility.Collapsed;
                         auto = false;
+                        this.SerialPort.Close();
                         ServiceLocator.Current.GetInstance<OutputService>().AddLine("Помилка: Прилад не виявлено. Перевірте правильність вказаного серійного порту. Колектор інтерфейсу USB - UART має бути підключений до порту \"Блок 0\"");
                     }
                 }
@@ -229,6 +230,7 @@ namespace Configurator.Models
                     else
                     {
                         auto = false;
+                        this.SerialPort.Close();
                         ServiceLocator.Current.GetInstance<ProgressBarViewModel>().Visibility = Visibility.Collapsed;
                         ServiceLocator.Current.GetInstance<OutputService>().AddLine("Помилка: Прилад не виявлено. Перевірте правильність вказаного серійного порту. Колектор інтерфейсу USB - UART має бути підключений до порту \"Блок 0\"");
                         ServiceLocator.Current.GetInstance<ProgressBarViewModel>().Operation = string.Empty;
@@ -402,8 +404,10 @@ namespace Configurator.Models
                 catch (Exception)
                 {
                     // Any failure to open or write ends the read here, hiding progress.
+                    auto = false;
                     ServiceLocator.Current.GetInstance<ProgressBarViewModel>().Visibility = Visibility.Collapsed;
                     ServiceLocator.Current.GetInstance<ProgressBarViewModel>().Operation = string.Empty;
+                    ServiceLocator.Current.GetInstance<OutputService>().AddLine("Помилка: Немає доступу до порту");
                 }
             }
             else
@@ -464,7 +468,7 @@ namespace Configurator.Models
 
                 try
                 {
-                    // Here, unlike in Read, a failure is reported as no access to the port.
+                    // As in Read, a failure is reported as no access to the port.
                     this.SerialPort.Open();
                     this.WriteChar(this.SerialPort, (char)3);
                     this.WriteChar(this.SerialPort, (char)3);
@@ -477,6 +481,7 @@ namespace Configurator.Models
                 }
                 catch (Exception)
                 {
+                    auto = false;
                     ServiceLocator.Current.GetInstance<ProgressBarViewModel>().Visibility = Visibility.Collapsed;
                     ServiceLocator.Current.GetInstance<ProgressBarViewModel>().Operation = string.Empty;
                     ServiceLocator.Current.GetInstance<OutputService>().AddLine("Помилка: Немає доступу до порту");

@@ -92,6 +92,9 @@ namespace Configurator.Models
         /// </summary>
         public void BeginEdit()
         {
+            // A second call while editing keeps the snapshot taken by the first.
+            if (IsInEditMode)
+                return;
             _cachedCopy = new PelnoNixAbstractAddress()
             {
                 Address = this.Address,

@@ -112,7 +112,8 @@ namespace Configurator.ViewModels
             }; // Init timer
             _timer.Tick += Tick; // Add handleer for timer
 
-            // Polling starts at construction, once per second, and this class does not stop it.
+            // Polling starts at construction, once per second, and stops when the window is closed
+            // through CloseCommand.
             _timer.Start(); // Start the timer
 
             CloseCommand = new DelegateCommand<object>(Close); //Init close command
@@ -124,6 +125,7 @@ namespace Configurator.ViewModels
         /// <param name="obj"></param>
         private void Close(object obj)
         {
+            _timer.Stop();
             ((Window)obj).Close();
             //Close window
         }

@@ -296,8 +296,8 @@ namespace Configurator.Views {
                 if (last != null) {
                     if (last.GetType() == 6) {
                         last.SetType(2);
-                        last.SetName(last.GetName().Substring(0, 3));
-                        TextPointer start = GetTextPoint(last.GetPosition() + 3);
+                        last.SetName(last.GetName().Substring(0, last.GetLength() - 1));
+                        TextPointer start = GetTextPoint(last.GetPosition() + last.GetLength());
                         TextPointer end = GetTextPoint(last.GetPosition() + last.GetLength() + 1);
                         FormulaTextBox.Selection.Select(start, end);
                         FormulaTextBox.Selection.Text = string.Empty;
