@@ -205,7 +205,7 @@ namespace Configurator.Models
                                  .ForEach(y => Operators.Add(new Operator((string)y[0], (int)y[1],
                                     Operator.OperatorType.ConstOperator)));
 
-                            substrings1.Where(x => ((string) x[0]).Equals("&") || ((string)x[0]).Equals("^")).ToList()
+                            substrings1.Where(x => x[0].Equals("&") || x[0].Equals("^")).ToList()
                                 .ForEach(y => Operators.Add(new Operator((string) y[0], (int) y[1],
                                     Operator.OperatorType.VarOperator)));
 
@@ -214,7 +214,7 @@ namespace Configurator.Models
                             substrings4.Where(x => Regex.IsMatch((string) x[0], @"\d\d\d\d")).ToList()
                                 .ForEach(y => Operators.Add(new Operator((string)y[0], (int)y[1],
                                     Operator.OperatorType.VarLimit4)));
-                            substrings4.Where(x => ((string) x[0]).Equals("****")).ToList()
+                            substrings4.Where(x => x[0].Equals("****")).ToList()
                                 .ForEach(y => Operators.Add(new Operator((string) y[0], (int) y[1],
                                     Operator.OperatorType.VarLimitEmpty)));
 

@@ -94,7 +94,7 @@ namespace Configurator.Models
         public bool ReadRequest(SerialPort port)
         {
             // Read command 0x01. For example, Address 0x0203 is sent as '\x02','\x03'.
-            string request = "GT" + '\x01' + (char)((long)Address >> 8) + (char)((long)Address & 0x0FF);
+            string request = "GT" + '\x01' + (char)(Address >> 8) + (char)(Address & 0x0FF);
             request = CRC16.CRC_make(request);
             try
             {
@@ -168,7 +168,7 @@ namespace Configurator.Models
                 data = String.Empty;
                 while (data.Length < 80)
                     data += "\x00";
-                var req ="GT" + '\x02' + (char) ((long) Address >> 8) + (char)((long) Address & 0x0FF) + data;
+                var req ="GT" + '\x02' + (char) (Address >> 8) + (char)(Address & 0x0FF) + data;
                 req = CRC16.CRC_make(req);
                 try
                 {
@@ -194,7 +194,7 @@ namespace Configurator.Models
             // Pads to 80 characters (4 × 20). Longer data is sent without truncation.
             while (data.Length < 80)
                 data += "\x00";
-            var request = "GT" + '\x02' + (char)((long)Address >> 8) + (char)((long)Address & 0x0FF) + data;
+            var request = "GT" + '\x02' + (char)(Address >> 8) + (char)(Address & 0x0FF) + data;
             request = CRC16.CRC_make(request);
             try
             {

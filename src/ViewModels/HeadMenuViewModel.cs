@@ -202,9 +202,7 @@ namespace Configurator.ViewModels
         /// </summary>
         protected void Write()
         {
-            // The port check and device lookup are the same as in Read. The selected configuration
-            // is passed as PelnoNixConfiguration, so any other configuration type throws
-            // InvalidCastException.
+            // The port check and device lookup are the same as in Read.
             if (SerialPortViewModel.Selected != null)
             {
                 if(ServiceLocator.Current.GetInstance<DeviceService>().SelectedDevice == null)
@@ -212,7 +210,7 @@ namespace Configurator.ViewModels
                     ServiceLocator.Current.GetInstance<DeviceService>().SelectedDevice = ServiceLocator.Current.GetInstance<DeviceService>().Devices.Where(x => x.GetType() == ServiceLocator.Current.GetInstance<ConfigurationService>().SelectedConfiguration.DeviceType).SingleOrDefault();
                     //If current device in configurator is null: set this device is null and finding device which type is the same with as device type in configuration
                 }
-                ((IDevice)ServiceLocator.Current.GetInstance<DeviceService>().SelectedDevice).Write((PelnoNixConfiguration)ServiceLocator.Current.GetInstance<ConfigurationService>().SelectedConfiguration, SerialPortViewModel.Selected);
+                ((IDevice)ServiceLocator.Current.GetInstance<DeviceService>().SelectedDevice).Write(ServiceLocator.Current.GetInstance<ConfigurationService>().SelectedConfiguration, SerialPortViewModel.Selected);
                 //Write
             }
             else
