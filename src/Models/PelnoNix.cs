@@ -317,7 +317,6 @@ namespace Configurator.Models
         {
             if (!auto)
                 count = 0;
-            PelnoNixConfiguration configuration = ServiceLocator.Current.GetInstance<ConfigurationService>().SelectedConfiguration as PelnoNixConfiguration;
             sent = false;
             timeout = 7;
             // PortName cannot change while the port is open, so it is closed first. Failures to

@@ -260,14 +260,9 @@ namespace Configurator.ViewModels
             // changes.
             if (result == true)
             {
-                var config = ServiceLocator.Current.GetInstance<ConfigurationService>().SelectedConfiguration;
-
-                // config and configuration are the same object as SelectedConfiguration. The new
-                // Path therefore stays on the selected configuration, and a later Save writes to
+                // The new Path stays on the selected configuration, and a later Save writes to
                 // this file.
-                var configuration = config;
-
-                configuration.Path = saveFileDialog.FileName;
+                ServiceLocator.Current.GetInstance<ConfigurationService>().SelectedConfiguration.Path = saveFileDialog.FileName;
 
                 File.WriteAllText(saveFileDialog.FileName, Newtonsoft.Json.JsonConvert.SerializeObject(ServiceLocator.Current.GetInstance<ConfigurationService>().SelectedConfiguration));
             }
@@ -299,8 +294,6 @@ namespace Configurator.ViewModels
         /// </summary>
         protected void ComeBack()
         {
-            var journal = ServiceLocator.Current.GetInstance<IRegionManager>().Regions["ContentRegion"].NavigationService.Journal;
-
             // This steps the ContentRegion back one journal entry. SelectDeviceViewModel shows the
             // button only when the journal's CanGoBack is true.
             ServiceLocator.Current.GetInstance<IRegionManager>().Regions["ContentRegion"].NavigationService.Journal.GoBack();

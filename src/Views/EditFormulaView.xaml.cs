@@ -22,8 +22,7 @@ namespace Configurator.Views {
             _operators = new System.Collections.Generic.List<Configurator.Models.Operator>(((Configurator.ViewModels.EditFormulaViewModel)(this.DataContext)).Address.Key.Operators);
             foreach (Configurator.Models.Operator @operator in _operators.Where(x => x.GetType() == 6).ToList()) {
                 if (@operator.GetType() == 6) {
-                    Configurator.Models.Operator op = new Configurator.Models.Operator(@operator.GetName(), @operator.GetPosition(), @operator.GetType());
-                    _operators[_operators.IndexOf(@operator)] = op;
+                    _operators[_operators.IndexOf(@operator)] = new Configurator.Models.Operator(@operator.GetName(), @operator.GetPosition(), @operator.GetType());
                 }
             }
         }
