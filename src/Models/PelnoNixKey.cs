@@ -76,11 +76,11 @@ namespace Configurator.Models
         /// </summary>
         public bool ReadRequest(SerialPort port)
         {
-            var AbstractAddress =
+            var address =
                 Addresses.SingleOrDefault(x => (((string) x[0]).Equals(((PelnoNixConfiguration)ServiceLocator.Current.GetInstance<ConfigurationService>().SelectedConfiguration).Number)))[1];
             // Element 1 must be a boxed long, because unboxing to any other type throws. The
             // address goes high byte first, so 0x0102 is sent as '\x01' then '\x02'.
-            string request = "GT" + '\x01'+ (char)((long)AbstractAddress >> 8) + (char) ((long)AbstractAddress & 0x0FF);
+            string request = "GT" + '\x01'+ (char)((long)address >> 8) + (char) ((long)address & 0x0FF);
             request = CRC16.CRC_make(request);
             try
             {
@@ -189,10 +189,10 @@ namespace Configurator.Models
                             ServiceLocator.Current.GetInstance<RichTextBox>().SelectAll();
                             // Positions come from this plain selection text because GetTextPoint
                             // counts positions in the same document.
-                            var strings = ServiceLocator.Current.GetInstance<RichTextBox>().Selection.Text;
-                            var substrings1 = GetSubstrings(1, strings);
-                            var substrings2 = GetSubstrings(2, strings);
-                            var substrings4 = GetSubstrings(4, strings);
+                            var text = ServiceLocator.Current.GetInstance<RichTextBox>().Selection.Text;
+                            var substrings1 = GetSubstrings(1, text);
+                            var substrings2 = GetSubstrings(2, text);
+                            var substrings4 = GetSubstrings(4, text);
                             substrings2.Where(x =>
                                 x[0].Equals("Пж") ||
                                 x[0].Equals("Вы") ||
