@@ -1,73 +1,77 @@
+using Configurator.Models;
+using Configurator.ViewModels;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 
 namespace Configurator.Views {
     
-    public partial class EditFormulaView : System.Windows.Window {
+    public partial class EditFormulaView : Window {
         
-        protected System.Collections.Generic.List<Configurator.Models.Operator> _operators;
+        protected List<Operator> _operators;
         protected char buffer;
         
         public EditFormulaView() {
             this.InitializeComponent();
-            this.DataContextChanged += new System.Windows.DependencyPropertyChangedEventHandler(this.OnDataContextChanged);
+            this.DataContextChanged += new DependencyPropertyChangedEventHandler(this.OnDataContextChanged);
         }
         
-        private void OnDataContextChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e) {
-            FormulaTextBox.Text = ((Configurator.ViewModels.EditFormulaViewModel)(this.DataContext)).Address.Key.Data;
-            _operators = new System.Collections.Generic.List<Configurator.Models.Operator>(((Configurator.ViewModels.EditFormulaViewModel)(this.DataContext)).Address.Key.Operators);
-            foreach (Configurator.Models.Operator @operator in _operators.Where(x => x.GetType() == 6).ToList()) {
+        private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e) {
+            FormulaTextBox.Text = ((EditFormulaViewModel)(this.DataContext)).Address.Key.Data;
+            _operators = new List<Operator>(((EditFormulaViewModel)(this.DataContext)).Address.Key.Operators);
+            foreach (Operator @operator in _operators.Where(x => x.GetType() == 6).ToList()) {
                 if (@operator.GetType() == 6) {
-                    _operators[_operators.IndexOf(@operator)] = new Configurator.Models.Operator(@operator.GetName(), @operator.GetPosition(), @operator.GetType());
+                    _operators[_operators.IndexOf(@operator)] = new Operator(@operator.GetName(), @operator.GetPosition(), @operator.GetType());
                 }
             }
         }
         
-        private void OnTitleBarMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) {
-            if (e.LeftButton == System.Windows.Input.MouseButtonState.Pressed) {
+        private void OnTitleBarMouseLeftButtonDown(object sender, MouseButtonEventArgs e) {
+            if (e.LeftButton == MouseButtonState.Pressed) {
                 DragMove();
             }
         }
         
-        private void OnTitleBarMouseMove(object sender, System.Windows.Input.MouseEventArgs e) {
-            if ((e.LeftButton == System.Windows.Input.MouseButtonState.Pressed) && IsFocused) {
-                System.Windows.Point mousAbs = PointToScreen(e.MouseDevice.GetPosition(this));
+        private void OnTitleBarMouseMove(object sender, MouseEventArgs e) {
+            if ((e.LeftButton == MouseButtonState.Pressed) && IsFocused) {
+                Point mousAbs = PointToScreen(e.MouseDevice.GetPosition(this));
                 Left = (mousAbs.X - RestoreBounds.Width * 0.55);
                 Top = (mousAbs.Y - 20);
-                WindowState = System.Windows.WindowState.Normal;
+                WindowState = WindowState.Normal;
                 DragMove();
             }
         }
         
-        private void MinimizeClick(object sender, System.Windows.RoutedEventArgs e) {
-            WindowState = System.Windows.WindowState.Minimized;
+        private void MinimizeClick(object sender, RoutedEventArgs e) {
+            WindowState = WindowState.Minimized;
         }
         
-        private void CloseClick(object sender, System.Windows.RoutedEventArgs e) {
+        private void CloseClick(object sender, RoutedEventArgs e) {
             Close();
         }
         
         public void AddOperator0(string value) {
             if (_operators.Count > 0) {
-                Configurator.Models.Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
+                Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 switch (last.GetType()) {
                     case 1:
                         FormulaTextBox.AppendText(value);
                         FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 2)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                         FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.DodgerBlue);
                         FormulaTextBox.SelectAll();
-                        _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
+                        _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
                         break;
                     case 3:
                         FormulaTextBox.AppendText(value);
                         FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 2)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                         FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.DodgerBlue);
                         FormulaTextBox.SelectAll();
-                        _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
+                        _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
                         break;
                     case 5:
                         if (last.GetName().Equals("(")) {
@@ -75,7 +79,7 @@ namespace Configurator.Views {
                             FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 2)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                             FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.DodgerBlue);
                             FormulaTextBox.SelectAll();
-                            _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
+                            _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
                         }
                         break;
                 }
@@ -85,13 +89,13 @@ namespace Configurator.Views {
                 FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 2)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                 FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.DodgerBlue);
                 FormulaTextBox.SelectAll();
-                _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
+                _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
             }
         }
         
         public void AddOperator1(string value) {
             if (_operators.Count > 0) {
-                Configurator.Models.Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
+                Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 switch (last.GetType()) {
                     case 6:
                     case 4:
@@ -99,7 +103,7 @@ namespace Configurator.Views {
                         FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                         FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Lime);
                         FormulaTextBox.SelectAll();
-                        _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 3, 1));
+                        _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 1));
                         break;
                     case 5:
                         if (last.GetName().Equals(")")) {
@@ -107,7 +111,7 @@ namespace Configurator.Views {
                             FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                             FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Lime);
                             FormulaTextBox.SelectAll();
-                            _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 3, 1));
+                            _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 1));
                         }
                         break;
                 }
@@ -116,7 +120,7 @@ namespace Configurator.Views {
         
         public void AddOperator3() {
             if (_operators.Count > 0) {
-                Configurator.Models.Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
+                Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 switch (last.GetType()) {
                     case 1:
                     case 5:
@@ -124,7 +128,7 @@ namespace Configurator.Views {
                         FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                         FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Lime);
                         FormulaTextBox.SelectAll();
-                        _operators.Add(new Configurator.Models.Operator("!", FormulaTextBox.Selection.Text.Length - 3, 3));
+                        _operators.Add(new Operator("!", FormulaTextBox.Selection.Text.Length - 3, 3));
                         break;
                 }
             }
@@ -133,12 +137,12 @@ namespace Configurator.Views {
                 FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                 FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Lime);
                 FormulaTextBox.SelectAll();
-                _operators.Add(new Configurator.Models.Operator("!", FormulaTextBox.Selection.Text.Length - 3, 3));
+                _operators.Add(new Operator("!", FormulaTextBox.Selection.Text.Length - 3, 3));
             }
         }
         
         public void ChangeOperator2ToOperator6(string value) {
-            Configurator.Models.Operator operand = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
+            Operator operand = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
             FormulaTextBox.Selection.Select(GetTextPoint(operand.GetPosition()), GetTextPoint(operand.GetPosition() + operand.GetLength()));
             FormulaTextBox.Selection.Text += value;
             operand.SetName(FormulaTextBox.Selection.Text);
@@ -149,14 +153,14 @@ namespace Configurator.Views {
         
         public void AddOperator4() {
             if (_operators.Count > 0) {
-                Configurator.Models.Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
+                Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 switch (last.GetType()) {
                     case 0:
                         FormulaTextBox.AppendText("****");
                         FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 4)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                         FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.White);
                         FormulaTextBox.SelectAll();
-                        _operators.Add(new Configurator.Models.Operator("****", FormulaTextBox.Selection.Text.Length - 6, 4));
+                        _operators.Add(new Operator("****", FormulaTextBox.Selection.Text.Length - 6, 4));
                         break;
                 }
             }
@@ -164,7 +168,7 @@ namespace Configurator.Views {
         
         public void AddOperator5(string value) {
             if (_operators.Count > 0) {
-                Configurator.Models.Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
+                Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 switch (last.GetType()) {
                     case 5:
                         if (value.Equals(last.GetName())) {
@@ -174,7 +178,7 @@ namespace Configurator.Views {
                                     FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                                     FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Purple);
                                     FormulaTextBox.SelectAll();
-                                    _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
+                                    _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
                                 }
                             }
                             else {
@@ -182,7 +186,7 @@ namespace Configurator.Views {
                                 FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                                 FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Purple);
                                 FormulaTextBox.SelectAll();
-                                _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
+                                _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
                             }
                         }
                         break;
@@ -192,7 +196,7 @@ namespace Configurator.Views {
                             FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                             FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Purple);
                             FormulaTextBox.SelectAll();
-                            _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
+                            _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
                         }
                         break;
                     case 3:
@@ -201,7 +205,7 @@ namespace Configurator.Views {
                             FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                             FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Purple);
                             FormulaTextBox.SelectAll();
-                            _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
+                            _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
                         }
                         break;
                     case 6:
@@ -212,7 +216,7 @@ namespace Configurator.Views {
                                 FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                                 FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Purple);
                                 FormulaTextBox.SelectAll();
-                                _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
+                                _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
                             }
                         }
                         break;
@@ -223,20 +227,20 @@ namespace Configurator.Views {
                 FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                 FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Purple);
                 FormulaTextBox.SelectAll();
-                _operators.Add(new Configurator.Models.Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
+                _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
             }
         }
         
         public void AddOperator2(string value) {
-            FormulaTextBox.AppendText(((Configurator.ViewModels.EditFormulaViewModel)(this.DataContext)).Configuration.Number + value);
+            FormulaTextBox.AppendText(((EditFormulaViewModel)(this.DataContext)).Configuration.Number + value);
             FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 3)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
             FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.White);
             FormulaTextBox.SelectAll();
-            _operators.Add(new Configurator.Models.Operator(((Configurator.ViewModels.EditFormulaViewModel)(this.DataContext)).Configuration.Number + value, FormulaTextBox.Selection.Text.Length - 5, 2));
+            _operators.Add(new Operator(((EditFormulaViewModel)(this.DataContext)).Configuration.Number + value, FormulaTextBox.Selection.Text.Length - 5, 2));
         }
         
-        private void OnAddOperatorClick(object sender, System.Windows.RoutedEventArgs e) {
-            string content = (string)((System.Windows.Controls.Button)sender).Content;
+        private void OnAddOperatorClick(object sender, RoutedEventArgs e) {
+            string content = (string)((Button)sender).Content;
             switch (content) {
                 case "Пж":
                 case "Вы":
@@ -266,7 +270,7 @@ namespace Configurator.Views {
                     FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                     FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.White);
                     FormulaTextBox.SelectAll();
-                    _operators.Add(new Configurator.Models.Operator(content, FormulaTextBox.Selection.Text.Length - 3, 2));
+                    _operators.Add(new Operator(content, FormulaTextBox.Selection.Text.Length - 3, 2));
                     break;
                 case "!":
                     AddOperator3();
@@ -281,7 +285,7 @@ namespace Configurator.Views {
             }
         }
         
-        private void OnDeleteOperatorClick (object sender, System.Windows.RoutedEventArgs e) {
+        private void OnDeleteOperatorClick (object sender, RoutedEventArgs e) {
             if (_operators.Count > 0) {
                 FormulaTextBox.Selection.Select(GetTextPoint(_operators[_operators.Count - 1].GetPosition()), GetTextPoint(_operators[_operators.Count - 1].GetLength() + _operators[_operators.Count - 1].GetPosition()));
                 FormulaTextBox.Selection.Text = string.Empty;
@@ -289,9 +293,9 @@ namespace Configurator.Views {
             }
         }
         
-        private void OnSelfPreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e) {
+        private void OnSelfPreviewKeyDown(object sender, KeyEventArgs e) {
             if ((e.Key == Key.Back) && (_operators.Count > 0)) {
-                Configurator.Models.Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
+                Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 if (last != null) {
                     if (last.GetType() == 6) {
                         last.SetType(2);
@@ -320,13 +324,13 @@ namespace Configurator.Views {
             return ptr;
         }
         
-        private void OnSaveClick(object sender, System.Windows.RoutedEventArgs e) {
-            ((Configurator.ViewModels.EditFormulaViewModel)(this.DataContext)).Address.Key.Data = FormulaTextBox.Text;
-            ((Configurator.ViewModels.EditFormulaViewModel)(this.DataContext)).Address.Key.Operators = _operators;
+        private void OnSaveClick(object sender, RoutedEventArgs e) {
+            ((EditFormulaViewModel)(this.DataContext)).Address.Key.Data = FormulaTextBox.Text;
+            ((EditFormulaViewModel)(this.DataContext)).Address.Key.Operators = _operators;
             this.Close();
         }
         
-        private void OnSelfTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e) {
+        private void OnSelfTextInput(object sender, TextCompositionEventArgs e) {
             bool isBuffer = false;
             if (!e.Text.Equals(string.Empty)) {
                 switch (e.Text) {
@@ -341,7 +345,7 @@ namespace Configurator.Views {
                     case "8":
                     case "9":
                         if (_operators.Count > 0) {
-                            Configurator.Models.Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
+                            Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                             if (last != null) {
                                 switch (last.GetType()) {
                                     case 0:
