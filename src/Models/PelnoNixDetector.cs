@@ -14,7 +14,7 @@ namespace Configurator.Models
 
         public override bool WriteRequest(System.IO.Ports.SerialPort port, string data)
         {
-            return base.WriteRequest(port, data.PadRight(20, '\0'));
+            return base.WriteRequest(port, data.PadRight(Length, '\0'));
         }
     }
 }

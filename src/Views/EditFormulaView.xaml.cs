@@ -24,8 +24,8 @@ namespace Configurator.Views {
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e) {
             FormulaTextBox.Text = ((EditFormulaViewModel)(this.DataContext)).Address.Key.Data;
             _operators = new List<Operator>(((EditFormulaViewModel)(this.DataContext)).Address.Key.Operators);
-            foreach (Operator @operator in _operators.Where(x => x.GetType() == 6).ToList()) {
-                if (@operator.GetType() == 6) {
+            foreach (Operator @operator in _operators.Where(x => x.GetType() == Operator.OperatorType.VarLimit4).ToList()) {
+                if (@operator.GetType() == Operator.OperatorType.VarLimit4) {
                     _operators[_operators.IndexOf(@operator)] = new Operator(@operator.GetName(), @operator.GetPosition(), @operator.GetType());
                 }
             }
@@ -59,19 +59,19 @@ namespace Configurator.Views {
             if (_operators.Count > 0) {
                 Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 switch (last.GetType()) {
-                    case 1:
+                    case Operator.OperatorType.VarOperator:
                         FormulaTextBox.AppendText(value);
                         FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 2)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                         FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.DodgerBlue);
                         FormulaTextBox.SelectAll();
-                        _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
+                        _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, Operator.OperatorType.ConstOperator));
                         break;
                     case 3:
                         FormulaTextBox.AppendText(value);
                         FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 2)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                         FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.DodgerBlue);
                         FormulaTextBox.SelectAll();
-                        _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
+                        _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, Operator.OperatorType.ConstOperator));
                         break;
                     case 5:
                         if (last.GetName().Equals("(")) {
@@ -79,7 +79,7 @@ namespace Configurator.Views {
                             FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 2)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                             FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.DodgerBlue);
                             FormulaTextBox.SelectAll();
-                            _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
+                            _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, Operator.OperatorType.ConstOperator));
                         }
                         break;
                 }
@@ -89,7 +89,7 @@ namespace Configurator.Views {
                 FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 2)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                 FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.DodgerBlue);
                 FormulaTextBox.SelectAll();
-                _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, 0));
+                _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 4, Operator.OperatorType.ConstOperator));
             }
         }
         
@@ -97,13 +97,13 @@ namespace Configurator.Views {
             if (_operators.Count > 0) {
                 Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 switch (last.GetType()) {
-                    case 6:
-                    case 4:
+                    case Operator.OperatorType.VarLimit4:
+                    case Operator.OperatorType.VarLimitEmpty:
                         FormulaTextBox.AppendText(value);
                         FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                         FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Lime);
                         FormulaTextBox.SelectAll();
-                        _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 1));
+                        _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, Operator.OperatorType.VarOperator));
                         break;
                     case 5:
                         if (last.GetName().Equals(")")) {
@@ -111,7 +111,7 @@ namespace Configurator.Views {
                             FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                             FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.Lime);
                             FormulaTextBox.SelectAll();
-                            _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 1));
+                            _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, Operator.OperatorType.VarOperator));
                         }
                         break;
                 }
@@ -122,7 +122,7 @@ namespace Configurator.Views {
             if (_operators.Count > 0) {
                 Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 switch (last.GetType()) {
-                    case 1:
+                    case Operator.OperatorType.VarOperator:
                     case 5:
                         FormulaTextBox.AppendText("!");
                         FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
@@ -146,7 +146,7 @@ namespace Configurator.Views {
             FormulaTextBox.Selection.Select(GetTextPoint(operand.GetPosition()), GetTextPoint(operand.GetPosition() + operand.GetLength()));
             FormulaTextBox.Selection.Text += value;
             operand.SetName(FormulaTextBox.Selection.Text);
-            operand.SetType(6);
+            operand.SetType(Operator.OperatorType.VarLimit4);
             FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.White);
             FormulaTextBox.SelectAll();
         }
@@ -155,12 +155,12 @@ namespace Configurator.Views {
             if (_operators.Count > 0) {
                 Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 switch (last.GetType()) {
-                    case 0:
+                    case Operator.OperatorType.ConstOperator:
                         FormulaTextBox.AppendText("****");
                         FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 4)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
                         FormulaTextBox.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, Brushes.White);
                         FormulaTextBox.SelectAll();
-                        _operators.Add(new Operator("****", FormulaTextBox.Selection.Text.Length - 6, 4));
+                        _operators.Add(new Operator("****", FormulaTextBox.Selection.Text.Length - 6, Operator.OperatorType.VarLimitEmpty));
                         break;
                 }
             }
@@ -190,7 +190,7 @@ namespace Configurator.Views {
                             }
                         }
                         break;
-                    case 1:
+                    case Operator.OperatorType.VarOperator:
                         if (value.Equals("(")) {
                             FormulaTextBox.AppendText(value);
                             FormulaTextBox.Selection.Select(FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length + 1)), FormulaTextBox.Document.ContentEnd.GetPositionAtOffset(-(Environment.NewLine.Length)));
@@ -208,8 +208,8 @@ namespace Configurator.Views {
                             _operators.Add(new Operator(value, FormulaTextBox.Selection.Text.Length - 3, 5));
                         }
                         break;
-                    case 6:
-                    case 4:
+                    case Operator.OperatorType.VarLimit4:
+                    case Operator.OperatorType.VarLimitEmpty:
                         if (value == ")") {
                             if (_operators.Where(x => x.GetName().Equals("(")).Count() > _operators.Where(x => x.GetName().Equals(")")).Count()) {
                                 FormulaTextBox.AppendText(value);
@@ -297,7 +297,7 @@ namespace Configurator.Views {
             if ((e.Key == Key.Back) && (_operators.Count > 0)) {
                 Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                 if (last != null) {
-                    if (last.GetType() == 6) {
+                    if (last.GetType() == Operator.OperatorType.VarLimit4) {
                         last.SetType(2);
                         last.SetName(last.GetName().Substring(0, last.GetLength() - 1));
                         TextPointer start = GetTextPoint(last.GetPosition() + last.GetLength());
@@ -348,7 +348,7 @@ namespace Configurator.Views {
                             Operator last = _operators.Aggregate((max, x) => (max == null || x.GetPosition() > max.GetPosition()) ? x : max);
                             if (last != null) {
                                 switch (last.GetType()) {
-                                    case 0:
+                                    case Operator.OperatorType.ConstOperator:
                                         AddOperator2(e.Text);
                                         break;
                                     case 2:
